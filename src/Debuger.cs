@@ -123,6 +123,7 @@ public class Debuger
         if (!EnableIO || !EnableLog) return;
         clearCache();
         logCache = new List<string>();
+        fullPath = Path.Combine(Application.persistentDataPath, "log.txt");
     }
 
     /// <summary>

@@ -14,4 +14,28 @@ namespace Define
     {
         public static int ClipBoard = 1;
     }
+
+    /// <summary>
+    /// Panels that UIManager loads from the SceneRes table: the last path part less "UI".
+    /// </summary>
+    public enum PanelName
+    {
+        CommonDialog,
+        CommonDialogAuto,
+        CommonLoad,
+        CoverPanel,
+        VerifyPhone,
+        VerifyCode,
+        VerifyIdentity,
+        VerifyInviteCode,
+        NickNameSet,
+        MainPanel
+    }
+
+    public enum PanelType
+    {
+        None,
+        FullScreen,
+        Popups_1
+    }
 }

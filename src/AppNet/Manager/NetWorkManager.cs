@@ -126,7 +126,8 @@ namespace AppNet.Manager
                 _webSocket.InternalRequest.Proxy = new HTTPProxy(HTTPManager.Proxy.Address, HTTPManager.Proxy.Credentials, false);
             }
             _webSocket.OnOpen += onConnected;
-            // Listeners receive only binary frames, decoded in OnBinaryReceived.
+            // Listeners receive text frames as they are and binary frames decoded in OnBinaryReceived.
+            _webSocket.OnMessage += OnMessageReceived;
             _webSocket.OnBinary += OnBinaryReceived;
             _webSocket.OnClosed += OnClosed;
             _webSocket.OnError += OnError;

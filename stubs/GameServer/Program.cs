@@ -1,0 +1,148 @@
+// Stand-in for the game's CDN and game server: one console program on 127.0.0.1.
+// HTTP GET on any path returns the CDN config (config.json, or the file given as the second
+// argument) with Server and Port set to this server; a WebSocket upgrade on the same port speaks
+// the game protocol (see Game.cs). Start: dotnet run --project stubs/GameServer -- PORT [CONFIG_PATH]
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.WebSockets;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
+
+public static class Program
+{
+    /// <summary>
+    /// Replies go out as text frames (the client's OnMessage); requests are read as text or binary.
+    /// </summary>
+    private const WebSocketMessageType ReplyFrameType = WebSocketMessageType.Text;
+
+    private static int _port;
+    private static string _configPath;
+    private static int _connectionCount;
+    private static readonly Game _game = new Game();
+
+    public static async Task<int> Main(string[] args)
+    {
+        if (args.Length < 1 || !int.TryParse(args[0], out _port) || _port < 0 || _port > 65535)
+        {
+            Console.Error.WriteLine("usage: GameServer PORT [CONFIG_PATH]");
+            return 2;
+        }
+        _configPath = args.Length > 1 ? Path.GetFullPath(args[1]) : Path.Combine(AppContext.BaseDirectory, "config.json");
+
+        WebApplicationBuilder builder = WebApplication.CreateSlimBuilder();
+        builder.Logging.ClearProviders();
+        builder.WebHost.UseKestrel(options => options.Listen(IPAddress.Loopback, _port));
+        WebApplication app = builder.Build();
+        app.UseWebSockets();
+        app.Run(HandleAsync);
+
+        await app.StartAsync();
+        // With port 0 the system picks one; report the one really bound.
+        string address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
+        _port = new Uri(address).Port;
+        Console.WriteLine("config: " + _configPath);
+        Console.WriteLine("GameServer listening on 127.0.0.1:" + _port);
+        await app.WaitForShutdownAsync();
+        return 0;
+    }
+
+    private static async Task HandleAsync(HttpContext context)
+    {
+        if (context.WebSockets.IsWebSocketRequest)
+        {
+            using (System.Net.WebSockets.WebSocket socket = await context.WebSockets.AcceptWebSocketAsync())
+            {
+                await ServeSocketAsync(socket, Interlocked.Increment(ref _connectionCount));
+            }
+            return;
+        }
+
+        string path = context.Request.Method + " " + context.Request.Path;
+        if (!File.Exists(_configPath))
+        {
+            Console.WriteLine("HTTP " + path + " -> 404 (no config file " + _configPath + ")");
+            context.Response.StatusCode = 404;
+            await context.Response.WriteAsync("config not found");
+            return;
+        }
+        string text = File.ReadAllText(_configPath);
+        string body = text;
+        try
+        {
+            JsonObject config = JsonNode.Parse(text) as JsonObject;
+            if (config != null)
+            {
+                config["Server"] = "127.0.0.1";
+                config["Port"] = _port;
+                body = config.ToJsonString(Game.JsonOptions);
+            }
+        }
+        catch (Exception)
+        {
+            // Not JSON: served as it is, so a client can be shown a broken config.
+        }
+        byte[] data = Encoding.UTF8.GetBytes(body);
+        context.Response.ContentType = "application/json; charset=utf-8";
+        context.Response.ContentLength = data.Length;
+        Console.WriteLine("HTTP " + path + " -> 200 config (" + data.Length + " bytes)" + (body == text ? " as written" : ""));
+        await context.Response.Body.WriteAsync(data, 0, data.Length);
+    }
+
+    private static async Task ServeSocketAsync(System.Net.WebSockets.WebSocket socket, int id)
+    {
+        Console.WriteLine("WS #" + id + " open");
+        Session session = new Session();
+        byte[] buffer = new byte[8192];
+        MemoryStream message = new MemoryStream();
+        try
+        {
+            while (socket.State == WebSocketState.Open)
+            {
+                WebSocketReceiveResult result = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+                if (result.MessageType == WebSocketMessageType.Close)
+                {
+                    await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, string.Empty, CancellationToken.None);
+                    Console.WriteLine("WS #" + id + " closed by client");
+                    return;
+                }
+                message.Write(buffer, 0, result.Count);
+                if (!result.EndOfMessage)
+                {
+                    continue;
+                }
+                string request = Encoding.UTF8.GetString(message.ToArray());
+                message.SetLength(0);
+                Console.WriteLine("WS #" + id + " <- " + Brief(request));
+                string reply = _game.Handle(session, request);
+                if (reply == null)
+                {
+                    continue;
+                }
+                Console.WriteLine("WS #" + id + " -> " + Brief(reply));
+                byte[] data = Encoding.UTF8.GetBytes(reply);
+                await socket.SendAsync(new ArraySegment<byte>(data), ReplyFrameType, true, CancellationToken.None);
+            }
+        }
+        catch (Exception ex)
+        {
+            Console.WriteLine("WS #" + id + " dropped: " + ex.Message);
+        }
+    }
+
+    private static string Brief(string text)
+    {
+        return text.Length <= 300 ? text : text.Substring(0, 300) + "...";
+    }
+}
