@@ -5,7 +5,7 @@ using System;
 using System.Threading;
 using UnityEngine;
 
-public static class Program
+public static class Example
 {
     public static void Main(string[] args)
     {
@@ -13,14 +13,7 @@ public static class Program
         {
             AppConfig.Config.CDNUrl = args[0];
         }
-        Debuger.EnableLog = true;
-        Debuger.EnableConsoleShow = true;
-
-        new GameObject("Main Camera").AddComponent<Camera>();
-        new GameObject("_UIRoot", typeof(RectTransform));
-        GameObject global = new GameObject("_Global");
-        global.AddComponent<DontDestroyGameObject>();
-        global.AddComponent<Appdelegete>();
+        CreateScene();
 
         bool running = true;
         Thread input = new Thread(() =>
@@ -37,6 +30,21 @@ public static class Program
         input.Start();
 
         EngineLoop.Run(() => running);
+    }
+
+    /// <summary>
+    /// The scene's objects, with logging to the console as the scene sets it.
+    /// </summary>
+    public static void CreateScene()
+    {
+        Debuger.EnableLog = true;
+        Debuger.EnableConsoleShow = true;
+
+        new GameObject("Main Camera").AddComponent<Camera>();
+        new GameObject("_UIRoot", typeof(RectTransform));
+        GameObject global = new GameObject("_Global");
+        global.AddComponent<DontDestroyGameObject>();
+        global.AddComponent<Appdelegete>();
     }
 
     private static bool Execute(string command)

@@ -136,14 +136,7 @@ namespace Game.Tests
             Application.logMessageReceived += OnLog;
             AndroidJavaObject.Calls.Clear();
             AppConfig.Config.CDNUrl = cdnUrl;
-            Debuger.EnableLog = true;
-            Debuger.EnableConsoleShow = true;
-
-            new GameObject("Main Camera").AddComponent<Camera>();
-            new GameObject("_UIRoot", typeof(RectTransform));
-            GameObject global = new GameObject("_Global");
-            global.AddComponent<DontDestroyGameObject>();
-            global.AddComponent<Appdelegete>();
+            Example.CreateScene();
         }
 
         private void OnLog(string condition, string stackTrace, LogType type)
