@@ -15,7 +15,7 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        public TextAsset(string text) { this.text = text; }
+        internal TextAsset(string text) { this.text = text; }
         public string text { get; }
     }
 
@@ -227,12 +227,6 @@ namespace UnityEngine
                 return Read().TryGetValue(key, out string value) ? value : string.Empty;
         }
 
-        public static bool HasKey(string key)
-        {
-            lock (gate)
-                return Read().ContainsKey(key);
-        }
-
         /// <summary>Written to the file at once, so another process sees it.</summary>
         public static void SetString(string key, string value)
         {
@@ -253,24 +247,15 @@ namespace UnityEngine
                 if (File.Exists(FilePath))
                     File.Delete(FilePath);
         }
-
-        public static void Save() { }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     /// <summary>Scenes are not written, so a load only records the scene's name.</summary>
     public static class SceneManager
     {
         static string activeScene = string.Empty;
-
-        public static Scene GetActiveScene() => new Scene { name = System.IO.Path.GetFileName(activeScene) };
 
         public static void LoadScene(string sceneName) => activeScene = sceneName;
 

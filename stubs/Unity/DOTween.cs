@@ -59,8 +59,6 @@ namespace DG.Tweening
         /// <summary>Puts the target where loop number loop (from 0) is, at fraction t of the way.</summary>
         internal abstract void Apply(int loop, float t);
 
-        public bool IsActive() => alive;
-
         /// <summary>Stops the tween; with complete, a tween with a last loop first jumps to its end and
         /// calls onComplete (as in DOTween, completing has no effect when it loops forever).</summary>
         public void Kill(bool complete = false)

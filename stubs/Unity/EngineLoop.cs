@@ -322,7 +322,6 @@ namespace UnityEngine
     {
         /// <summary>Game time at the start of this frame, in seconds.</summary>
         public static float time => (float)EngineLoop.time;
-        public static float unscaledTime => time;
         public static float deltaTime { get; internal set; } = 1f / 60;
     }
 
