@@ -298,10 +298,10 @@ public class Game
         reply["InviteTotal"] = user.InviteTotal;
         reply["ShowCoin1"] = Coin1Text(user.ShowCoin1);
         reply["ShowCoin2"] = Coin2Text(user.ShowCoin2);
-        reply["AppConnact"] = "客服邮箱 help@brand-planet.example";
+        reply["AppConnact"] = "客服邮箱 help@example.test";
         reply["AppTotalOut"] = Coin1Text(_users.Sum(u => u.ShowCoin1));
         reply["AppYesterdayOut"] = Coin1Text(yesterdayOut);
-        reply["Text01"] = "欢迎回到品牌星球，" + user.NickName;
+        reply["Text01"] = "欢迎回到星球，" + user.NickName;
         JsonArray coins = new JsonArray();
         foreach (Coin coin in user.Coins)
         {

@@ -234,7 +234,6 @@ namespace UnityEngine
             {
                 Dictionary<string, string> all = Read();
                 all[key] = value;
-                Directory.CreateDirectory(Application.persistentDataPath);
                 string temp = FilePath + ".tmp";
                 File.WriteAllText(temp, JsonSerializer.Serialize(all));
                 File.Move(temp, FilePath, true);

@@ -55,9 +55,16 @@ namespace UnityEngine
         /// <summary>Frames per second of the loop; 0 or less means 60.</summary>
         public static int targetFrameRate { get; set; } = -1;
 
-        /// <summary>Where PlayerPrefs keeps its file; settable here so a program or test can choose.</summary>
-        public static string persistentDataPath { get; set; } =
+        private static string dataPath =
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "Game");
+
+        /// <summary>Where PlayerPrefs keeps its file; settable here so a program or test can choose.
+        /// The folder exists whenever the path is handed out, as Unity makes it before the game runs.</summary>
+        public static string persistentDataPath
+        {
+            get { Directory.CreateDirectory(dataPath); return dataPath; }
+            set => dataPath = value;
+        }
     }
 
     public static class Screen

@@ -18,7 +18,7 @@ namespace Game.Tests
         public PartsTests()
         {
             GameRun.ResetAll();
-            Application.persistentDataPath = Directory.CreateTempSubdirectory("game-tests").FullName;
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             AndroidJavaObject.Calls.Clear();
             Debuger.EnableLog = true;
             Debuger.EnableConsoleShow = true;

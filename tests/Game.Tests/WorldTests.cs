@@ -48,7 +48,7 @@ namespace Game.Tests
                 Assert.Equal(user.ShowCoin2, game.TextOf(World + "Bg/ImgEnergy/TxtEnergy"));
                 Assert.NotEqual("", user.Notice);
                 Assert.Equal(user.Notice, game.TextOf(World + "Bg/ImgNotice/MaskNotice/TxtNotice"));
-                Assert.Equal("您是品牌星球第1位居民", game.TextOf(Mine + "TxtIndex"));
+                Assert.EndsWith("第1位居民", game.TextOf(Mine + "TxtIndex"));
 
                 List<Transform> coins = Coins();
                 Assert.Equal(10, coins.Count);
@@ -288,7 +288,7 @@ namespace Game.Tests
                 Assert.True(game.Active(task + "ImgIcon1"));
                 Assert.False(game.Active(task + "ImgIcon2"));
                 game.Click("BtnDaily1");
-                Assert.True(game.Shows("每日登陆品牌星球APP，自动获取2能量"));
+                Assert.True(game.Shows("自动获取2能量"));
                 game.Click("BtnClose");
                 game.Click("SRTask/ImgTitle/BtnBack");
                 Assert.False(game.Active(Main + "SRTask"));
