@@ -1090,7 +1090,7 @@ public class AppMain : MonoBehaviour, INetListener
 				}
 				else
 				{
-					AppConfig.Config.Url = "ws://" + ((string)jsonPacket["Server"]);
+					AppConfig.Config.Url = "wss://" + ((string)jsonPacket["Server"]);
 					AppConfig.Config.Port = (int)jsonPacket["Port"];
 					
 					UserCache.UserData.getInstance().Notice = (string)jsonPacket["Notice"];

@@ -11,7 +11,7 @@ namespace AppConfig
 
         public static string version = "0.0.0.2";
 
-        public static string Url = "ws://game.example";
+        public static string Url = "wss://game.example";
         public static int Port = 3654;
         public static string CDNUrl = "http://cdn.example/bwc";
 

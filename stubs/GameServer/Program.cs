@@ -1,12 +1,16 @@
 // Stand-in for the game's CDN and game server: one console program on 127.0.0.1.
 // HTTP GET on any path returns the CDN config (config.json, or the file given as the second
-// argument) with Server and Port set to this server; a WebSocket upgrade on the same port speaks
-// the game protocol (see Game.cs). Start: dotnet run --project stubs/GameServer -- PORT [CONFIG_PATH]
+// argument) with Server and Port set to this server's TLS port, where a WebSocket upgrade speaks
+// the game protocol (see Game.cs). The TLS port is GAME_SERVER_TLS_PORT, or one the system picks;
+// its certificate is made at start for 127.0.0.1 and written (PEM, no key) to the file that
+// GAME_SERVER_CERT names, which the BestHTTP stand-in then trusts.
+// Start: dotnet run --project stubs/GameServer -- PORT [CONFIG_PATH]
 using System;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.WebSockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -28,6 +32,7 @@ public static class Program
     private const WebSocketMessageType ReplyFrameType = WebSocketMessageType.Text;
 
     private static int _port;
+    private static int _tlsPort;
     private static string _configPath;
     private static int _connectionCount;
     private static readonly Game _game = new Game();
@@ -41,25 +46,46 @@ public static class Program
         }
         _configPath = args.Length > 1 ? Path.GetFullPath(args[1]) : Path.Combine(AppContext.BaseDirectory, "config.json");
 
+        int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_TLS_PORT"), out _tlsPort);
+        X509Certificate2 certificate = MakeCertificate();
+        string certFile = Environment.GetEnvironmentVariable("GAME_SERVER_CERT");
+        if (!string.IsNullOrEmpty(certFile))
+        {
+            File.WriteAllText(certFile, certificate.ExportCertificatePem());
+        }
+
         WebApplicationBuilder builder = WebApplication.CreateSlimBuilder();
         builder.Logging.ClearProviders();
-        builder.WebHost.UseKestrel(options => options.Listen(IPAddress.Loopback, _port));
+        builder.WebHost.UseKestrel(options =>
+        {
+            options.Listen(IPAddress.Loopback, _port);
+            options.Listen(IPAddress.Loopback, _tlsPort, listen => listen.UseHttps(certificate));
+        });
         WebApplication app = builder.Build();
         app.UseWebSockets();
         app.Run(HandleAsync);
 
         await app.StartAsync();
         // With port 0 the system picks one; report the one really bound.
-        string address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
-        _port = new Uri(address).Port;
+        foreach (string address in app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses)
+        {
+            Uri uri = new Uri(address);
+            if (uri.Scheme == "https") _tlsPort = uri.Port; else _port = uri.Port;
+        }
         Console.WriteLine("config: " + _configPath);
-        Console.WriteLine("GameServer listening on 127.0.0.1:" + _port);
+        Console.WriteLine("GameServer listening on 127.0.0.1:" + _port + ", game socket over TLS on 127.0.0.1:" + _tlsPort);
         await app.WaitForShutdownAsync();
         return 0;
     }
 
     private static async Task HandleAsync(HttpContext context)
     {
+        if (context.WebSockets.IsWebSocketRequest && !context.Request.IsHttps)
+        {
+            Console.WriteLine("WS refused: not over TLS");
+            context.Response.StatusCode = 400;
+            return;
+        }
         if (context.WebSockets.IsWebSocketRequest)
         {
             using (System.Net.WebSockets.WebSocket socket = await context.WebSockets.AcceptWebSocketAsync())
@@ -85,7 +111,7 @@ public static class Program
             if (config != null)
             {
                 config["Server"] = "127.0.0.1";
-                config["Port"] = _port;
+                config["Port"] = _tlsPort;
                 body = config.ToJsonString(Game.JsonOptions);
             }
         }
@@ -138,6 +164,23 @@ public static class Program
         catch (Exception ex)
         {
             Console.WriteLine("WS #" + id + " dropped: " + ex.Message);
+        }
+    }
+
+    /// <summary>A self-signed certificate for 127.0.0.1 and localhost, made anew at each start.</summary>
+    private static X509Certificate2 MakeCertificate()
+    {
+        using (RSA key = RSA.Create(2048))
+        {
+            CertificateRequest request = new CertificateRequest("CN=127.0.0.1", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            SubjectAlternativeNameBuilder names = new SubjectAlternativeNameBuilder();
+            names.AddIpAddress(IPAddress.Loopback);
+            names.AddDnsName("localhost");
+            request.CertificateExtensions.Add(names.Build());
+            using (X509Certificate2 made = request.CreateSelfSigned(DateTimeOffset.Now.AddMinutes(-5), DateTimeOffset.Now.AddDays(30)))
+            {
+                return X509CertificateLoader.LoadPkcs12(made.Export(X509ContentType.Pkcs12), null);
+            }
         }
     }
 

@@ -20,15 +20,21 @@ namespace Game.Tests
     /// </summary>
     public sealed class ServerProcess : IDisposable
     {
+        /// <summary>The certificate file that the server writes and the game's WebSocket trusts.</summary>
+        private static readonly string CertFile = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId + ".pem");
+
         public readonly int Port;
+        /// <summary>The game socket's port.</summary>
+        public readonly int TlsPort;
         private readonly string configPath;
         private Process process;
         private readonly List<string> output = new List<string>();
 
-        public ServerProcess(string configPath = null, int port = 0)
+        public ServerProcess(string configPath = null, int port = 0, int tlsPort = 0)
         {
             this.configPath = configPath;
             Port = port != 0 ? port : FreePort();
+            TlsPort = tlsPort != 0 ? tlsPort : FreePort();
             Start();
         }
 
@@ -53,6 +59,9 @@ namespace Game.Tests
             {
                 info.ArgumentList.Add(configPath);
             }
+            info.Environment["GAME_SERVER_TLS_PORT"] = TlsPort.ToString();
+            info.Environment["GAME_SERVER_CERT"] = CertFile;
+            Environment.SetEnvironmentVariable("GAME_SERVER_CERT", CertFile);
             info.RedirectStandardOutput = true;
             info.UseShellExecute = false;
             process = Process.Start(info);

@@ -22,8 +22,8 @@ namespace Game.Tests
                 Assert.Null(global.GetComponent<LoadingScreen>());
                 Assert.Equal(2, SceneMgr.getInstance().curScreenType);
                 Assert.Equal(1, game.LogCount("服务器连接成功"));
-                Assert.Equal("ws://127.0.0.1", AppConfig.Config.Url);
-                Assert.Equal(server.Port, AppConfig.Config.Port);
+                Assert.Equal("wss://127.0.0.1", AppConfig.Config.Url);
+                Assert.Equal(server.TlsPort, AppConfig.Config.Port);
                 Assert.Equal("white", AndroidJavaObject.Calls["u3d_call_android_setstatusbar"][0]);
                 Assert.Equal(UserCache.UserData.getInstance().AppUmengKey, AndroidJavaObject.Calls["u3d_call_android_initumeng"][0]);
                 Assert.NotEqual("", UserCache.UserData.getInstance().AppUmengKey);
@@ -86,7 +86,7 @@ namespace Game.Tests
                 game.UntilShows("检测不到您的网络");
                 game.Click("BtnClose");
                 game.UntilShows("检测不到您的网络");
-                using (ServerProcess back = new ServerProcess(port: server.Port))
+                using (ServerProcess back = new ServerProcess(port: server.Port, tlsPort: server.TlsPort))
                 {
                     game.Click("BtnClose");
                     game.Until(() => game.LogCount("服务器连接成功") == 2, "the reconnection");

@@ -1,8 +1,12 @@
 // Stand-in for BestHTTP's WebSocket: a client over System.Net.WebSockets.ClientWebSocket whose
-// events are raised on the thread (SynchronizationContext) that called Open.
+// events are raised on the thread (SynchronizationContext) that called Open. A wss:// server's
+// certificate must be one the system trusts, or the one in the file that GAME_SERVER_CERT names
+// (the game server stand-in writes its own there).
 using System;
 using System.IO;
+using System.Net.Security;
 using System.Net.WebSockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -69,6 +73,7 @@ namespace BestHTTP.WebSocket
                 _socket.Options.CollectHttpResponseDetails = true;
                 // Only the request's own proxy is used, never one from the environment.
                 _socket.Options.Proxy = InternalRequest.Proxy != null ? HTTPRequest.ToWebProxy(InternalRequest.Proxy) : null;
+                _socket.Options.RemoteCertificateValidationCallback = IsTrusted;
                 // Sends made before the connection is up wait for it.
                 _sendTail = Task.Run(ConnectAsync);
             }
@@ -131,6 +136,31 @@ namespace BestHTTP.WebSocket
                 Shut();
                 RaiseClosed(1000, "Bye!");
             });
+        }
+
+        /// <summary>
+        /// The system's verdict, except that a chain the system does not trust may end at the
+        /// certificate in GAME_SERVER_CERT's file. The host name must match either way.
+        /// </summary>
+        private static bool IsTrusted(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors errors)
+        {
+            if (errors == SslPolicyErrors.None)
+            {
+                return true;
+            }
+            string file = Environment.GetEnvironmentVariable("GAME_SERVER_CERT");
+            if (errors != SslPolicyErrors.RemoteCertificateChainErrors || string.IsNullOrEmpty(file) || !File.Exists(file))
+            {
+                return false;
+            }
+            using (X509Chain own = new X509Chain())
+            using (X509Certificate2 root = X509CertificateLoader.LoadCertificateFromFile(file))
+            {
+                own.ChainPolicy.TrustMode = X509ChainTrustMode.CustomRootTrust;
+                own.ChainPolicy.CustomTrustStore.Add(root);
+                own.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+                return own.Build(new X509Certificate2(certificate));
+            }
         }
 
         private async Task ConnectAsync()
