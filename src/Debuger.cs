@@ -51,8 +51,7 @@ public class Debuger
                 Debug.Log(message, context);
             }
             else {
-                // message must be a string or null here; the cast throws for other types.
-                addCache((string)message);
+                addCache(message == null ? null : message.ToString());
             }
         }
     }
@@ -80,7 +79,7 @@ public class Debuger
                 Debug.LogError(message, context);
             }
             else {
-                addCache((string)message);
+                addCache("LOGERROR " + message);
             }
         }
     }
@@ -108,9 +107,8 @@ public class Debuger
                 Debug.LogWarning(message, context);
             }
             else {
-                // Only warnings get a tag in the cache, "LOGERROR "; errors and plain messages are
-                // stored as they are.
-                addCache("LOGERROR " + (string)message);
+                // Warnings and errors get a tag in the cache; plain messages are stored as they are.
+                addCache("LOGWARNING " + message);
             }
         }
     }

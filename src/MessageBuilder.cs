@@ -227,7 +227,7 @@ public class MessageBuilder
     {
         LitJson.JsonData jd = new LitJson.JsonData();
         jd["MsgId"] = 1003;
-        jd["MsgCode"] = MessageCode.LogOut_Done;
+        jd["MsgCode"] = MessageCode.Success;
         jd["VerifyCode"] = "1123";
         string str = jd.ToJson();
         return str;

@@ -220,10 +220,10 @@ public class SceneMgr
     /// </summary>
     public void changeState(int _nextState)
     {
-        if (nextState != curState)
+        if (_nextState != curState)
         {
             oldState = curState;
-            curState = nextState;
+            curState = _nextState;
         }
     }
 

@@ -585,6 +585,8 @@ public class UIMain
 			// Destroy only takes effect at the end of the frame. Dropping the listener first stops
 			// a second click in that frame from firing onClickNewCoin again.
 			coinButton.onClick.RemoveAllListeners();
+			// The icon's endless tween is killed with the coin.
+			coinObj.transform.DOKill();
 			UnityEngine.Object.Destroy (coinObj);
 			coinObj = null;
 			_dicCoin.Remove (did);
@@ -604,6 +606,7 @@ public class UIMain
             did = key;
 			GameObject coinObj = null;
 			if (_dicCoin.TryGetValue (did, out coinObj)) {
+				coinObj.transform.DOKill();
 				UnityEngine.Object.Destroy (coinObj);
 				coinObj = null;
 				_dicCoin.Remove (did);
@@ -920,7 +923,7 @@ public class UIMain
 			seqNotice.Kill(true);
 			seqNotice = null;
 		}
-		Tweener t1 = _txtNotice.rectTransform.DOMoveX(_txtNotice.rectTransform.sizeDelta.x * -1, duration).SetEase(Ease.Linear);
+		Tweener t1 = _txtNotice.rectTransform.DOAnchorPosX(_txtNotice.rectTransform.sizeDelta.x * -1, duration).SetEase(Ease.Linear);
 		// Each pass is followed by a 2 second pause, and the loop repeats without end.
 		seqNotice = DOTween.Sequence()
 			.Append(t1)
@@ -1274,6 +1277,11 @@ public class UIMain
 		// Coin objects live under the panel but are tracked in _dicCoin, so they are removed
 		// before the panel is destroyed.
 		removeAllNewCoin ();
+
+		if (seqNotice != null) {
+			seqNotice.Kill();
+			seqNotice = null;
+		}
 
 		if (_listWorldRankImgObj != null) {
 			_listWorldRankImgObj.Clear ();

@@ -322,7 +322,7 @@ public class UIManager : MonoBehaviour
             //获取弹出的list
             List<Define.PanelName> popPanelList = UIStackPop();
             //循环显示list集合里面的界面
-            if (popPanelList.Count > 0)
+            if (popPanelList != null && popPanelList.Count > 0)
             {
                 for (int i = 0; i < popPanelList.Count; i++)
                 {
@@ -453,7 +453,11 @@ public class UIManager : MonoBehaviour
             failCallBack();
         }
         StopCoroutine("PlayWaitAnim");
-        loadingAnim.SetActive(false);
+        // Nothing assigns loadingAnim, so it is only shown or hidden when it is there.
+        if (loadingAnim != null)
+        {
+            loadingAnim.SetActive(false);
+        }
         isTimer = false;
     }
 
@@ -470,7 +474,10 @@ public class UIManager : MonoBehaviour
         // The animation appears only after 0.5 s. A HideWaitAnim within that time stops the
         // coroutine before anything shows.
         yield return new WaitForSeconds(0.5f);
-        loadingAnim.SetActive(true);
+        if (loadingAnim != null)
+        {
+            loadingAnim.SetActive(true);
+        }
         //动画设置变量
         timerOffset = 0;
         isTimer = true;

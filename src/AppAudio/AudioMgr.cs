@@ -305,6 +305,8 @@ namespace AppAudio
                 if (!_aseObj.isPlaying())
                 {
                     removeAseObjInGourp(_listAudioEffect, i);
+                    // The next sound has moved into slot i, so it is looked at next.
+                    i--;
                 }
             }
 		}

@@ -1,7 +1,8 @@
 // Stand-in for DOTween (DG.Tweening): a small working replacement. Tweens move a Transform's
-// position or rotation over game time, one EngineLoop frame at a time (every ease is linear),
-// loop (Restart, Yoyo, Incremental; -1 forever), call onComplete after their last loop, and stop
-// silently when their target is destroyed. A tween appended to a Sequence is driven by it only.
+// position, anchored position or rotation over game time, one EngineLoop frame at a time (every
+// ease is linear), loop (Restart, Yoyo, Incremental; -1 forever), call onComplete after their last
+// loop, and stop silently when their target is destroyed or killed. A tween appended to a Sequence
+// is driven by it only.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -94,7 +95,7 @@ namespace DG.Tweening
 
     public class Tweener : Tween
     {
-        readonly Transform target;
+        internal readonly Transform target;
         readonly Func<Vector3> getter;
         readonly Action<Vector3> setter;
         readonly Func<Vector3, Vector3> changeFrom;
@@ -218,10 +219,6 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration) =>
-            new Tweener(target, duration, () => target.position, v => target.position = new Vector3(v.x, target.position.y, target.position.z),
-                s => new Vector3(endValue - s.x, 0, 0), false);
-
         public static Tweener DOMoveY(this Transform target, float endValue, float duration) =>
             new Tweener(target, duration, () => target.position, v => target.position = new Vector3(target.position.x, v.y, target.position.z),
                 s => new Vector3(0, endValue - s.y, 0), false);
@@ -231,6 +228,25 @@ namespace DG.Tweening
             new Tweener(target, duration, () => target.eulerAngles, v => target.eulerAngles = v,
                 s => mode == RotateMode.Fast ? new Vector3(Shortest(endValue.x - s.x), Shortest(endValue.y - s.y), Shortest(endValue.z - s.z)) : endValue - s,
                 false);
+
+        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration) =>
+            new Tweener(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = new Vector2(v.x, target.anchoredPosition.y),
+                s => new Vector3(endValue - s.x, 0, 0), false);
+
+        /// <summary>Kills every running tween of this target, as Kill(complete) does; returns how many.</summary>
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            int killed = 0;
+            foreach (Tween t in DOTween.active.ToArray())
+            {
+                if (t.alive && t is Tweener tweener && tweener.target == target.transform)
+                {
+                    t.Kill(complete);
+                    killed++;
+                }
+            }
+            return killed;
+        }
 
         public static Tweener DOBlendableMoveBy(this Transform target, Vector3 byValue, float duration) =>
             new Tweener(target, duration, () => target.position, v => target.position = v, s => byValue, true);

@@ -158,7 +158,7 @@ namespace Game.Tests
                 Debuger.LogError("third");
                 Assert.Empty(log);
                 Debuger.writeCache();
-                Assert.Equal("first\nLOGERROR second\nthird\n" + Environment.NewLine, File.ReadAllText(file));
+                Assert.Equal("first\nLOGWARNING second\nLOGERROR third\n" + Environment.NewLine, File.ReadAllText(file));
                 Assert.False(Debuger.EnableLog);
             }
             finally

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +28,54 @@ namespace Game.Tests
                 Assert.Equal("white", AndroidJavaObject.Calls["u3d_call_android_setstatusbar"][0]);
                 Assert.Equal(UserCache.UserData.getInstance().AppUmengKey, AndroidJavaObject.Calls["u3d_call_android_initumeng"][0]);
                 Assert.NotEqual("", UserCache.UserData.getInstance().AppUmengKey);
+
+                bool waitCallBack = false;
+                UIManager.instance.ShowWaitAnim(() => waitCallBack = true);
+                EngineLoop.Step(Application.targetFrameRate);
+                UIManager.instance.HideWaitAnim(true);
+                Assert.True(waitCallBack);
+            }
+        }
+
+        private class Listener : AppNet.Interface.INetListener
+        {
+            public readonly List<string> Packets = new List<string>();
+
+            public void receiveCallBack(string packet)
+            {
+                Packets.Add(packet);
+            }
+        }
+
+        [Fact]
+        public void ANewSocketOutlivesTheOldOnesCloseAndEachHttpReplyReachesItsOwnCallback()
+        {
+            using (ServerProcess server = new ServerProcess())
+            using (GameRun game = new GameRun(server.CdnUrl))
+            {
+                AppNet.Manager.NetWorkManager net = new AppNet.Manager.NetWorkManager();
+                Listener listener = new Listener();
+                net.addNetListener(listener);
+                int connected = 0;
+                int ended = 0;
+                EngineLoop.Post(() => net.connectWS("wss://127.0.0.1", server.TlsPort, () => connected++, () => ended++, () => ended++));
+                game.Until(() => connected == 1, "the first socket");
+                EngineLoop.Post(() => net.connectWS("wss://127.0.0.1", server.TlsPort, () => connected++, () => ended++, () => ended++));
+                System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+                game.Until(() => connected == 2 && watch.Elapsed.TotalSeconds > 1, "the second socket, and time for the first one's close");
+                EngineLoop.Post(() => net.sendPacket(MessageBuilder.buildHeartBeat()));
+                game.Until(() => listener.Packets.Exists(p => p.Contains("1026")), "the heartbeat's answer on the new socket");
+                Assert.Equal(0, ended);
+                net.close();
+
+                int[] answers = new int[2];
+                EngineLoop.Post(() =>
+                {
+                    net.sendHttpRequest(server.CdnUrl, (state, content) => answers[0] += state);
+                    net.sendHttpRequest(server.CdnUrl, (state, content) => answers[1] += state);
+                });
+                game.Until(() => answers[0] + answers[1] == 2, "both replies");
+                Assert.Equal(new[] { 1, 1 }, answers);
             }
         }
 

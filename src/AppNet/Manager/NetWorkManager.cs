@@ -31,8 +31,6 @@ namespace AppNet.Manager
 
         System.Action _onError;
 
-        System.Action<int, string> _onResponse;
-
         /// <summary>
         /// The constructor is public. An instance made directly has its own listener list and
         /// socket, separate from getInstance's.
@@ -103,10 +101,13 @@ namespace AppNet.Manager
         /// </summary>
         public void connectWS(string _url, int _port, System.Action _onConnected, System.Action _onClosed, System.Action _onError)
         {
-            // Only one socket is kept; the previous one is closed before its replacement is made.
+            // Only one socket is kept; the previous one is closed before its replacement is made,
+            // its close and error events detached first so that they cannot touch the new one.
             if (_webSocket != null)
             {
                 Debuger.Log("关闭上一个连接");
+                _webSocket.OnClosed -= OnClosed;
+                _webSocket.OnError -= OnError;
                 _webSocket.Close();
             }
             // The callbacks are stored before Open so they are in place when events fire. They are
@@ -188,8 +189,8 @@ namespace AppNet.Manager
         /// </summary>
         void OnBinaryReceived(WebSocket ws, byte[] data)
         {
-            // Bytes are decoded with Encoding.Default, whereas the HTTP path decodes with UTF-8.
-            string content = Encoding.Default.GetString(data);
+            // Bytes are decoded with UTF-8, as on the HTTP path.
+            string content = Encoding.UTF8.GetString(data);
 
             callINetListener(content);
         }
@@ -261,11 +262,8 @@ namespace AppNet.Manager
         {
             string _send_url = url;
             Debuger.Log("Http请求 " + _send_url);
-            // Only one HTTP callback is kept. If a second request starts before the first reply,
-            // both replies go to the second callback.
-            _onResponse = callback;
-
-            HTTPRequest request = new HTTPRequest(new Uri(url), httpResponse);
+            // Each request keeps its own callback, so replies that cross still reach their callers.
+            HTTPRequest request = new HTTPRequest(new Uri(url), (req, resp) => httpResponse(req, resp, callback));
             // Each call goes to the server rather than being answered from BestHTTP's cache.
             request.DisableCache = true;
             request.Send();
@@ -274,7 +272,7 @@ namespace AppNet.Manager
         /// <summary>
         /// Http响应处理
         /// </summary>
-        void httpResponse(HTTPRequest req, HTTPResponse resp)
+        void httpResponse(HTTPRequest req, HTTPResponse resp, System.Action<int, string> _onResponse)
         {
             string content = string.Empty;
             // state becomes 1 only for a finished request with a success status. Every other
