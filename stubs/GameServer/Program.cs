@@ -80,14 +80,14 @@ public static class Program
 
     private static async Task HandleAsync(HttpContext context)
     {
-        if (context.WebSockets.IsWebSocketRequest && !context.Request.IsHttps)
-        {
-            Console.WriteLine("WS refused: not over TLS");
-            context.Response.StatusCode = 400;
-            return;
-        }
         if (context.WebSockets.IsWebSocketRequest)
         {
+            if (!context.Request.IsHttps)
+            {
+                Console.WriteLine("WS refused: not over TLS");
+                context.Response.StatusCode = 400;
+                return;
+            }
             using (System.Net.WebSockets.WebSocket socket = await context.WebSockets.AcceptWebSocketAsync())
             {
                 await ServeSocketAsync(socket, Interlocked.Increment(ref _connectionCount));

@@ -233,19 +233,16 @@ namespace DG.Tweening
             new Tweener(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = new Vector2(v.x, target.anchoredPosition.y),
                 s => new Vector3(endValue - s.x, 0, 0), false);
 
-        /// <summary>Kills every running tween of this target, as Kill(complete) does; returns how many.</summary>
-        public static int DOKill(this Component target, bool complete = false)
+        /// <summary>Kills every running tween of this target, as Kill(complete) does.</summary>
+        public static void DOKill(this Component target, bool complete = false)
         {
-            int killed = 0;
             foreach (Tween t in DOTween.active.ToArray())
             {
-                if (t.alive && t is Tweener tweener && tweener.target == target.transform)
+                if (t is Tweener tweener && tweener.target == target.transform)
                 {
                     t.Kill(complete);
-                    killed++;
                 }
             }
-            return killed;
         }
 
         public static Tweener DOBlendableMoveBy(this Transform target, Vector3 byValue, float duration) =>
