@@ -683,7 +683,7 @@ public class AppMain : MonoBehaviour, INetListener
 
 		switch(msgId)
 		{
-			case 1002:
+			case AppNet.MessageDefine.MessageID.ReqVerifyCode_s2c:
 			{
 				if((int)jsonPacket["MsgCode"] == AppNet.MessageDefine.MessageCode.Success)
 				{
@@ -699,7 +699,7 @@ public class AppMain : MonoBehaviour, INetListener
 				}
 			}
 			break;
-			case 1004:
+			case AppNet.MessageDefine.MessageID.CheckVerifyCode_s2c:
 			{
 				if((int)jsonPacket["MsgCode"] == AppNet.MessageDefine.MessageCode.LogOut_Done)
 				{
@@ -750,7 +750,7 @@ public class AppMain : MonoBehaviour, INetListener
 				}
 			}
 			break;
-			case 1012:
+			case AppNet.MessageDefine.MessageID.CheckIdentity_s2c:
 			{
 				if((int)jsonPacket["MsgCode"] == AppNet.MessageDefine.MessageCode.VerifyInviteCode_None)
 				{
@@ -770,7 +770,7 @@ public class AppMain : MonoBehaviour, INetListener
 				}
 			}
 			break;
-			case 1024:
+			case AppNet.MessageDefine.MessageID.CheckInviteCode_s2c:
 			{
 				if((int)jsonPacket["MsgCode"] == AppNet.MessageDefine.MessageCode.Success)
 				{
@@ -790,7 +790,7 @@ public class AppMain : MonoBehaviour, INetListener
 				}
 			}
 			break;
-			case 1014:
+			case AppNet.MessageDefine.MessageID.SetNickName_s2c:
 			{
 				if((int)jsonPacket["MsgCode"] == AppNet.MessageDefine.MessageCode.Success)
 				{
@@ -810,7 +810,7 @@ public class AppMain : MonoBehaviour, INetListener
 				}
 			}
 			break;
-			case 1006:
+			case AppNet.MessageDefine.MessageID.Login_s2c:
 			{
 				if((int)jsonPacket["MsgCode"] == AppNet.MessageDefine.MessageCode.Login_1st)
 				{
@@ -868,7 +868,7 @@ public class AppMain : MonoBehaviour, INetListener
 				}
 			}
 			break;
-			case 1008:
+			case AppNet.MessageDefine.MessageID.MyWorldInfo_s2c:
 			{
 				if((int)jsonPacket["MsgCode"] == AppNet.MessageDefine.MessageCode.Success)
 				{
@@ -906,7 +906,7 @@ public class AppMain : MonoBehaviour, INetListener
 				}
 			}
 			break;
-			case 1010:
+			case AppNet.MessageDefine.MessageID.RankList_s2c:
 			{
 				if((int)jsonPacket["MsgCode"] == AppNet.MessageDefine.MessageCode.Success)
 				{
@@ -947,7 +947,7 @@ public class AppMain : MonoBehaviour, INetListener
 				}
 			}
 			break;
-			case 1016:
+			case AppNet.MessageDefine.MessageID.GetNewCoin_s2c:
 			{
 				if((int)jsonPacket["MsgCode"] == AppNet.MessageDefine.MessageCode.Success)
 				{
@@ -961,7 +961,7 @@ public class AppMain : MonoBehaviour, INetListener
 				}
 			}
 			break;
-			case 1018:
+			case AppNet.MessageDefine.MessageID.LogOut_s2c:
 			{
 				if((int)jsonPacket["MsgCode"] == AppNet.MessageDefine.MessageCode.Success)
 				{
@@ -974,7 +974,7 @@ public class AppMain : MonoBehaviour, INetListener
 				}
 			}
 			break;
-			case 1020:
+			case AppNet.MessageDefine.MessageID.AddNewCoin_s2c:
 			{
 				if((int)jsonPacket["MsgCode"] == AppNet.MessageDefine.MessageCode.Success)
 				{
@@ -984,7 +984,7 @@ public class AppMain : MonoBehaviour, INetListener
 				}
 			}
 			break;
-			case 1022:
+			case AppNet.MessageDefine.MessageID.TradeRecord_s2c:
 			{
 				if((int)jsonPacket["MsgCode"] == AppNet.MessageDefine.MessageCode.Success)
 				{
@@ -1028,7 +1028,7 @@ public class AppMain : MonoBehaviour, INetListener
 				}
 			}
 			break;
-			case 1026:
+			case AppNet.MessageDefine.MessageID.HeartBeat_s2c:
 			{
 				if((int)jsonPacket["MsgCode"] == AppNet.MessageDefine.MessageCode.Success)
 				{
@@ -1043,7 +1043,7 @@ public class AppMain : MonoBehaviour, INetListener
 				}
 			}
 			break;
-			case 1028:
+			case AppNet.MessageDefine.MessageID.CommitTextContent_s2c:
 			{
 				if((int)jsonPacket["MsgCode"] == AppNet.MessageDefine.MessageCode.Success)
 				{

@@ -23,7 +23,7 @@ public class MessageBuilder
         // Each builder makes a new JSON object. MsgId tells the request kind apart, and the
         // matching test builder returns a reply with the same id, here 1001.
         LitJson.JsonData _jd = new LitJson.JsonData();
-        _jd["MsgId"] = 1001;
+        _jd["MsgId"] = MessageID.ReqVerifyCode_c2s;
         _jd["Cel"] = celNum;
         string str = _jd.ToJson();
         return str;
@@ -35,7 +35,7 @@ public class MessageBuilder
     public static String buildCheckVerifyCode(string verifyCode)
     {
         LitJson.JsonData _jd = new LitJson.JsonData();
-        _jd["MsgId"] = 1003;
+        _jd["MsgId"] = MessageID.CheckVerifyCode_c2s;
         _jd["VerifyCode"] = verifyCode;
         string str = _jd.ToJson();
         return str;
@@ -47,7 +47,7 @@ public class MessageBuilder
     public static String buildCheckIdentity(string name, string identity)
     {
         LitJson.JsonData _jd = new LitJson.JsonData();
-        _jd["MsgId"] = 1011;
+        _jd["MsgId"] = MessageID.CheckIdentity_c2s;
         _jd["Name"] = name;
         _jd["Identity"] = identity;
         string str = _jd.ToJson();
@@ -60,7 +60,7 @@ public class MessageBuilder
     public static String buildCheckInviteCode(string inviteCode)
     {
         LitJson.JsonData _jd = new LitJson.JsonData();
-        _jd["MsgId"] = 1023;
+        _jd["MsgId"] = MessageID.CheckInviteCode_c2s;
         _jd["InviteCode"] = inviteCode;
         string str = _jd.ToJson();
         return str;
@@ -72,7 +72,7 @@ public class MessageBuilder
     public static String buildSetNickName(string nickname)
     {
         LitJson.JsonData _jd = new LitJson.JsonData();
-        _jd["MsgId"] = 1013;
+        _jd["MsgId"] = MessageID.SetNickName_c2s;
         _jd["NickName"] = nickname;
         string str = _jd.ToJson();
         return str;
@@ -88,7 +88,7 @@ public class MessageBuilder
         // look fields up by key are unaffected.
         _jd["Cel"] = cellNum;
         _jd["Uid"] = uid;
-        _jd["MsgId"] = 1005;
+        _jd["MsgId"] = MessageID.Login_c2s;
         string str = _jd.ToJson();
         return str;
     }
@@ -99,7 +99,7 @@ public class MessageBuilder
     public static String buildMyWorldInfoPacket()
     {
         LitJson.JsonData _jd = new LitJson.JsonData();
-        _jd["MsgId"] = 1007;
+        _jd["MsgId"] = MessageID.MyWorldInfo_c2s;
         // Uid is read from the user cache when the packet is built, so build this only after the
         // cache holds the logged-in user.
         _jd["Uid"] = UserCache.UserData.getInstance().Uid;
@@ -113,7 +113,7 @@ public class MessageBuilder
     public static String buildRankListPacket()
     {
         LitJson.JsonData _jd = new LitJson.JsonData();
-        _jd["MsgId"] = 1009;
+        _jd["MsgId"] = MessageID.RankList_c2s;
         // Asks for up to 20 entries. buildTestRankListPacket uses the same 20 to size both of its
         // lists.
         _jd["ListMax"] = 20;
@@ -127,7 +127,7 @@ public class MessageBuilder
     public static string buildGetNewCoin(string did)
     {
         LitJson.JsonData _jd = new LitJson.JsonData();
-        _jd["MsgId"] = 1015;
+        _jd["MsgId"] = MessageID.GetNewCoin_c2s;
         _jd["DID"] = did;
         string str = _jd.ToJson();
         return str;
@@ -139,7 +139,7 @@ public class MessageBuilder
     public static string buildAddNewCoin(int type, int count)
     {
         LitJson.JsonData _jd = new LitJson.JsonData();
-        _jd["MsgId"] = 1019;
+        _jd["MsgId"] = MessageID.AddNewCoin_c2s;
         // The phone number comes from the user cache, not from a parameter.
         _jd["Cel"] = UserCache.UserData.getInstance().CellNum;
         _jd["Type"] = type;
@@ -156,7 +156,7 @@ public class MessageBuilder
     public static string buildLogOut()
     {
         LitJson.JsonData _jd = new LitJson.JsonData();
-        _jd["MsgId"] = 1017;
+        _jd["MsgId"] = MessageID.LogOut_c2s;
         // The cached phone number is the only field sent besides MsgId.
         _jd["Cel"] = UserCache.UserData.getInstance().CellNum;
         string str = _jd.ToJson();
@@ -170,7 +170,7 @@ public class MessageBuilder
     {
         LitJson.JsonData _jd = new LitJson.JsonData();
         // Only MsgId is sent; no phone number or Uid goes with this request.
-        _jd["MsgId"] = 1021;
+        _jd["MsgId"] = MessageID.TradeRecord_c2s;
         string str = _jd.ToJson();
         return str;
     }
@@ -182,7 +182,7 @@ public class MessageBuilder
     {
         LitJson.JsonData _jd = new LitJson.JsonData();
         // The heartbeat carries nothing but its id.
-        _jd["MsgId"] = 1025;
+        _jd["MsgId"] = MessageID.HeartBeat_c2s;
         string str = _jd.ToJson();
         return str;
     }
@@ -193,7 +193,7 @@ public class MessageBuilder
     public static string buildCommitTextContent(int type, string content)
     {
         LitJson.JsonData _jd = new LitJson.JsonData();
-        _jd["MsgId"] = 1027;
+        _jd["MsgId"] = MessageID.CommitTextContent_c2s;
         // Type goes out as a JSON number and content as a string, unchanged.
         _jd["Type"] = type;
         _jd["Content"] = content;
@@ -211,7 +211,7 @@ public class MessageBuilder
         // The test builders produce packets shaped like server replies (they carry MsgCode). Their
         // text can be handed to callINetListener without a server.
         LitJson.JsonData jd = new LitJson.JsonData();
-        jd["MsgId"] = 1001;
+        jd["MsgId"] = MessageID.ReqVerifyCode_c2s;
         jd["MsgCode"] = MessageCode.Success;
         // VerifyCode is a JSON number here but a string in buildTestCheckVerifyCode. A reader
         // handling both must accept either type.
@@ -226,7 +226,7 @@ public class MessageBuilder
     public static String buildTestCheckVerifyCode()
     {
         LitJson.JsonData jd = new LitJson.JsonData();
-        jd["MsgId"] = 1003;
+        jd["MsgId"] = MessageID.CheckVerifyCode_c2s;
         jd["MsgCode"] = MessageCode.Success;
         jd["VerifyCode"] = "1123";
         string str = jd.ToJson();
@@ -239,7 +239,7 @@ public class MessageBuilder
     public static String buildTestCheckIdentity()
     {
         LitJson.JsonData jd = new LitJson.JsonData();
-        jd["MsgId"] = 1011;
+        jd["MsgId"] = MessageID.CheckIdentity_c2s;
         jd["Name"] = "张三";
         jd["Identity"] = "110101199001010000";
         string str = jd.ToJson();
@@ -252,7 +252,7 @@ public class MessageBuilder
     public static String buildTestSetNickName()
     {
         LitJson.JsonData jd = new LitJson.JsonData();
-        jd["MsgId"] = 1013;
+        jd["MsgId"] = MessageID.SetNickName_c2s;
         jd["NickName"] = "昵称测试1";
         string str = jd.ToJson();
         return str;
@@ -266,7 +266,7 @@ public class MessageBuilder
         LitJson.JsonData jd = new LitJson.JsonData();
         jd["Cel"] = "13800000001";
         jd["Uid"] = "123123123123";
-        jd["MsgId"] = 1005;
+        jd["MsgId"] = MessageID.Login_c2s;
         jd["MsgCode"] = MessageCode.Login_Done;
         string str = jd.ToJson();
         return str;
@@ -281,7 +281,7 @@ public class MessageBuilder
 
 
         LitJson.JsonData jd = new LitJson.JsonData();
-        jd["MsgId"] = 1007;
+        jd["MsgId"] = MessageID.MyWorldInfo_c2s;
         jd["MsgCode"] = MessageCode.Success;
         jd["Index"] = "12345678";
         jd["NickName"] = "昵称";
@@ -318,7 +318,7 @@ public class MessageBuilder
     public static String buildTestRankListPacket()
     {
         LitJson.JsonData jd = new LitJson.JsonData();
-        jd["MsgId"] = 1009;
+        jd["MsgId"] = MessageID.RankList_c2s;
         jd["MsgCode"] = MessageCode.Success;
         jd["ListMax"] = 20;
         jd["WorldList"] = new LitJson.JsonData();
@@ -360,7 +360,7 @@ public class MessageBuilder
     {
         // Echoes the DID passed in, so the reply names the coin that was requested.
         LitJson.JsonData contendData = new LitJson.JsonData();
-        contendData["MsgId"] = 1015;
+        contendData["MsgId"] = MessageID.GetNewCoin_c2s;
         contendData["MsgCode"] = MessageCode.Success;
         contendData["DID"] = did;
         string str = contendData.ToJson();
@@ -373,7 +373,7 @@ public class MessageBuilder
     public static String buildTestLogOut()
     {
         LitJson.JsonData jd = new LitJson.JsonData();
-        jd["MsgId"] = 1017;
+        jd["MsgId"] = MessageID.LogOut_c2s;
         jd["MsgCode"] = MessageCode.Success;
         string str = jd.ToJson();
         return str;
@@ -385,7 +385,7 @@ public class MessageBuilder
     public static String buildTestTransactionRecord()
     {
         LitJson.JsonData jd = new LitJson.JsonData();
-        jd["MsgId"] = 1021;
+        jd["MsgId"] = MessageID.TradeRecord_c2s;
         jd["MsgCode"] = MessageCode.Success;
         jd["Total"] = "12341.4567";
         jd["RecordList"] = new LitJson.JsonData();
