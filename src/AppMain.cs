@@ -371,8 +371,8 @@ public class AppMain : MonoBehaviour, INetListener
 		   )
 		{
 			Debuger.Log("---------------------------读档---------------------------");
-			string cellNum = AppFileMgr.FileManager.getInstance().readUserInfo("Cel");
-			string uid = AppFileMgr.FileManager.getInstance().readUserInfo("Uid");
+			string cellNum = AppFileMgr.FileManager.getInstance().readUserInfo(AppConfig.SaveConfig.CellKey);
+			string uid = AppFileMgr.FileManager.getInstance().readUserInfo(AppConfig.SaveConfig.Uid);
 			if(cellNum.Length >= 11 && uid.Length > 0)
 			{
 				//常规登录
@@ -708,8 +708,8 @@ public class AppMain : MonoBehaviour, INetListener
 					AppCommonUI.UICommon.getInstance().createAutoDialog("校验验证码成功", 0);
 					UserCache.UserData.getInstance().Uid = (string)jsonPacket["Uid"];
 					Debuger.Log("---------------------------存档---------------------------");
-					AppFileMgr.FileManager.getInstance().writeSaveData("Cel", UserCache.UserData.getInstance().CellNum);
-					AppFileMgr.FileManager.getInstance().writeSaveData("Uid", UserCache.UserData.getInstance().Uid);
+					AppFileMgr.FileManager.getInstance().writeSaveData(AppConfig.SaveConfig.CellKey, UserCache.UserData.getInstance().CellNum);
+					AppFileMgr.FileManager.getInstance().writeSaveData(AppConfig.SaveConfig.Uid, UserCache.UserData.getInstance().Uid);
 					Debuger.Log("---------------------------存档完毕------------------------");
 					Debuger.Log("||||||||||||||||||||||||进入大厅||||||||||||||||||||||||");
 					Debuger.Log("||||||||||||||||||||||||进入大厅||||||||||||||||||||||||");
@@ -721,8 +721,8 @@ public class AppMain : MonoBehaviour, INetListener
 					Debuger.Log("校验验证码成功");
 					UserCache.UserData.getInstance().Uid = (string)jsonPacket["Uid"];
 					Debuger.Log("---------------------------存档---------------------------");
-					AppFileMgr.FileManager.getInstance().writeSaveData("Cel", UserCache.UserData.getInstance().CellNum);
-					AppFileMgr.FileManager.getInstance().writeSaveData("Uid", UserCache.UserData.getInstance().Uid);
+					AppFileMgr.FileManager.getInstance().writeSaveData(AppConfig.SaveConfig.CellKey, UserCache.UserData.getInstance().CellNum);
+					AppFileMgr.FileManager.getInstance().writeSaveData(AppConfig.SaveConfig.Uid, UserCache.UserData.getInstance().Uid);
 					Debuger.Log("---------------------------存档完毕------------------------");
 					Debuger.Log("||||||||||||||||||||||||进入大厅||||||||||||||||||||||||");
 					Debuger.Log("||||||||||||||||||||||||进入大厅||||||||||||||||||||||||");
@@ -735,8 +735,8 @@ public class AppMain : MonoBehaviour, INetListener
 					AppCommonUI.UICommon.getInstance().closeDialogLoading();
 					UserCache.UserData.getInstance().Uid = (string)jsonPacket["Uid"];
 					Debuger.Log("---------------------------存档---------------------------");
-					AppFileMgr.FileManager.getInstance().writeSaveData("Cel", UserCache.UserData.getInstance().CellNum);
-					AppFileMgr.FileManager.getInstance().writeSaveData("Uid", UserCache.UserData.getInstance().Uid);
+					AppFileMgr.FileManager.getInstance().writeSaveData(AppConfig.SaveConfig.CellKey, UserCache.UserData.getInstance().CellNum);
+					AppFileMgr.FileManager.getInstance().writeSaveData(AppConfig.SaveConfig.Uid, UserCache.UserData.getInstance().Uid);
 					Debuger.Log("---------------------------存档完毕------------------------");
 					Debuger.Log("进入身份验证界面");
 					createUIIdentity();
@@ -1067,7 +1067,7 @@ public class AppMain : MonoBehaviour, INetListener
 	{
 		switch (state)
 		{
-		case 1:
+		case AppNet.Manager.HttpState.Success:
 		{
 			LitJson.JsonData jsonPacket = null;
 
@@ -1152,7 +1152,7 @@ public class AppMain : MonoBehaviour, INetListener
 			}
 		}
 			break;
-		case 0:
+		case AppNet.Manager.HttpState.Failure:
 		{
 			AppCommonUI.UICommon.getInstance().createDialog("检测不到您的网络", ()=>{
 				requestCDN();

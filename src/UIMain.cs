@@ -726,13 +726,13 @@ public class UIMain
         if (newCoins.Count > 0)
         {
             //确定数量
-            if (newCoins.Count <= 10)
+            if (newCoins.Count <= AppConfig.NewCoinConfig.MaxShowCount)
             {
                 num = newCoins.Count;
             }
             else
             {
-                num = 10;
+                num = AppConfig.NewCoinConfig.MaxShowCount;
             }
 
             // 本轮新币列表剩余的币个数

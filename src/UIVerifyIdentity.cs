@@ -230,8 +230,8 @@ public class UIVerifyIdentity {
     /// <returns></returns>
     private bool checkInputIdentity(string identity) {
         // Anything under 15 characters, including "", fails here before the card check runs.
-        if (identity.Length < 15) {
-            Debuger.Log("检测身份ID： [" + identity + "] 身份证长度小于 " + 15);
+        if (identity.Length < AppConfig.InputFieldConfig.InputIdentityLimit) {
+            Debuger.Log("检测身份ID： [" + identity + "] 身份证长度小于 " + AppConfig.InputFieldConfig.InputIdentityLimit);
             return false;
         }
 

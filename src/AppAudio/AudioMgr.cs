@@ -66,7 +66,7 @@ namespace AppAudio
             // A failed load leaves the clip null. The source then never plays, so Update removes
             // it on the next frame.
             AudioClip _audioClip = Resources.Load(path, typeof(AudioClip)) as AudioClip;
-            if (AudioTyoe == 1)
+            if (AudioTyoe == AUDIO_TYPE.MUSIC)
             {
                 _audioSouce = _gameObj.AddComponent<AudioSource>();
                 _audioSouce.clip = _audioClip;
@@ -74,7 +74,7 @@ namespace AppAudio
                 _audioSouce.loop = true;
                 _gameObj.name = ("AudioMusic");
             }
-            else if (AudioTyoe == 2)
+            else if (AudioTyoe == AUDIO_TYPE.EFFECT)
             {
                 _audioSouce = _gameObj.AddComponent<AudioSource>();
                 _audioSouce.clip = _audioClip;
@@ -168,12 +168,12 @@ namespace AppAudio
 				Debuger.LogError("error : AudioMgr PlayEffect Fail! == param#1(id) error! " + _id);
                 return;
 			}
-			AudioSourceExtension _aseObj = new AudioSourceExtension(2, _id);
+			AudioSourceExtension _aseObj = new AudioSourceExtension(AUDIO_TYPE.EFFECT, _id);
 		    _listAudioEffect.Add(_aseObj);
 		}
         public void playEffect(string path)
         {
-            AudioSourceExtension _aseObj = new AudioSourceExtension(2, path);
+            AudioSourceExtension _aseObj = new AudioSourceExtension(AUDIO_TYPE.EFFECT, path);
             _listAudioEffect.Add(_aseObj);
         }
         /// <summary>
@@ -191,13 +191,13 @@ namespace AppAudio
             for (int i = 0; i < _listAudioEffect.Count; ++i)
             {
                 AudioSourceExtension _ase = _listAudioEffect[i];
-                if (1 == _ase.AudioTyoe)
+                if (AUDIO_TYPE.MUSIC == _ase.AudioTyoe)
                 {
                     _ase.WillStop = true;
                 }
             }
 
-			AudioSourceExtension _aseObj = new AudioSourceExtension(1, _id);
+			AudioSourceExtension _aseObj = new AudioSourceExtension(AUDIO_TYPE.MUSIC, _id);
             _listAudioEffect.Add(_aseObj);
         }
         public void playMusic(string path)
@@ -205,13 +205,13 @@ namespace AppAudio
             for (int i = 0; i < _listAudioEffect.Count; ++i)
             {
                 AudioSourceExtension _ase = _listAudioEffect[i];
-                if (1 == _ase.AudioTyoe)
+                if (AUDIO_TYPE.MUSIC == _ase.AudioTyoe)
                 {
                     _ase.WillStop = true;
                 }
             }
 
-            AudioSourceExtension _aseObj = new AudioSourceExtension(1, path);
+            AudioSourceExtension _aseObj = new AudioSourceExtension(AUDIO_TYPE.MUSIC, path);
             _listAudioEffect.Add(_aseObj);
         }
 
@@ -294,11 +294,11 @@ namespace AppAudio
             for (int i = 0; i < _listAudioEffect.Count; i++)
             {
                 AudioSourceExtension _aseObj = _listAudioEffect[i];
-                if (_aseObj.AudioTyoe == 2)
+                if (_aseObj.AudioTyoe == AUDIO_TYPE.EFFECT)
                 {
                     _aseObj.setVolume(_volume_eft);
                 }
-                else if (_aseObj.AudioTyoe == 1)
+                else if (_aseObj.AudioTyoe == AUDIO_TYPE.MUSIC)
                 {
                     _aseObj.setVolume(_volume_mus);
                 }

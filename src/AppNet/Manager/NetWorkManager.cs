@@ -277,7 +277,7 @@ namespace AppNet.Manager
             string content = string.Empty;
             // state becomes 1 only for a finished request with a success status. Every other
             // outcome, including an HTTP error status, reports 0 with empty content.
-            int state = 0;
+            int state = HttpState.Failure;
             switch (req.State)
             {
                 // The request finished without any problem.
@@ -285,7 +285,7 @@ namespace AppNet.Manager
                     if (resp.IsSuccess)
                     {
                         content = Encoding.UTF8.GetString(resp.Data);
-                        state = 1;
+                        state = HttpState.Success;
                     }
                     else
                         Debug.LogWarning(string.Format("Request finished Successfully, but the server sent an error. Status Code: {0}-{1} Message: {2}",
