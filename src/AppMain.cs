@@ -510,9 +510,7 @@ public class AppMain : MonoBehaviour, INetListener
 
 	private void requestCheckInviteCode(string inviteCode)
 	{
-		string strPacket = string.Empty;
-
-		strPacket = MessageBuilder.buildCheckInviteCode(inviteCode);
+		string strPacket = MessageBuilder.buildCheckInviteCode(inviteCode);
 		AppNet.Manager.NetWorkManager.getInstance().sendPacket(strPacket);
 		Debuger.Log("请求校验邀请码\n" + strPacket);
 	}
@@ -646,8 +644,7 @@ public class AppMain : MonoBehaviour, INetListener
 
 	private void requestHeartBeat()
 	{
-		string strPacket = string.Empty;
-		strPacket = MessageBuilder.buildHeartBeat();
+		string strPacket = MessageBuilder.buildHeartBeat();
 
 		AppNet.Manager.NetWorkManager.getInstance().sendPacket(strPacket);
 		Debuger.Log("请求心跳\n" + strPacket);
@@ -655,8 +652,7 @@ public class AppMain : MonoBehaviour, INetListener
 
 	private void requestCommitTextContent(int type, string content)
 	{
-		string strPacket = string.Empty;
-		strPacket = MessageBuilder.buildCommitTextContent(type, content);
+		string strPacket = MessageBuilder.buildCommitTextContent(type, content);
 		AppNet.Manager.NetWorkManager.getInstance().sendPacket(strPacket);
 		Debuger.Log("请求上传文字内容\n" + strPacket);
 	}
@@ -1090,7 +1086,7 @@ public class AppMain : MonoBehaviour, INetListener
 				}
 				else
 				{
-					AppConfig.Config.Url = "wss://" + ((string)jsonPacket["Server"]);
+					AppConfig.Config.Url = "wss://" + (string)jsonPacket["Server"];
 					AppConfig.Config.Port = (int)jsonPacket["Port"];
 					
 					UserCache.UserData.getInstance().Notice = (string)jsonPacket["Notice"];

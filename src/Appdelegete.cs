@@ -73,7 +73,7 @@ public class Appdelegete : UnityEngine.MonoBehaviour
     {
         Debuger.Log("--------------------------------------------------------------------");
         Debuger.Log("初始化UI管理器");
-        _uiMgr = base.gameObject.AddComponent<UIManager>();
+        _uiMgr = gameObject.AddComponent<UIManager>();
         Debuger.Log("初始化UI管理器完毕");
     }
 
@@ -89,7 +89,7 @@ public class Appdelegete : UnityEngine.MonoBehaviour
     {
         Debuger.Log("--------------------------------------------------------------------");
         Debuger.Log("初始化音效管理器");
-        _audioMgr = base.gameObject.AddComponent<AudioMgr>();
+        _audioMgr = gameObject.AddComponent<AudioMgr>();
         Debuger.Log("初始化音效管理器完毕");
     }
 

@@ -179,11 +179,9 @@ public class DatasManager
 	/// </summary>
 	public DataDefine.Weapon GetWeaponData(int id)
 	{
-		DataDefine.Weapon _weaponData = list_Weapon.Find(delegate(DataDefine.Weapon weapon){
+		return list_Weapon.Find(delegate(DataDefine.Weapon weapon){
 			return weapon.id == id;
 		});
-		
-		return _weaponData;
 	}
 	//==================================       媒体数据  ====================================
 	// 获取媒体数据
@@ -245,11 +243,9 @@ public class DatasManager
 	/// </summary>
 	public DataDefine.Media GetMediaData(int id)
 	{
-		DataDefine.Media _mediaData = list_Media.Find(delegate(DataDefine.Media media){
+		return list_Media.Find(delegate(DataDefine.Media media){
 			return media.id == id;
 		});
-		
-		return _mediaData;
 	}
 	
 	//==================================       场景        ==========================================
@@ -311,11 +307,9 @@ public class DatasManager
 	/// </summary>
 	public DataDefine.SceneRes GetSceneResData(int id)
 	{
-		DataDefine.SceneRes _sceneRes = list_SceneRes.Find(delegate(DataDefine.SceneRes sceneRes){
+		return list_SceneRes.Find(delegate(DataDefine.SceneRes sceneRes){
 			return sceneRes.id == id;
 		});
-		
-		return _sceneRes;
 	}
 	
 	#endregion

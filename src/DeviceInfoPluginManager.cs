@@ -148,8 +148,7 @@ public class DeviceInfoPluginManager : MonoBehaviour
     }
     public void devicesCallBackUnityDeviceInfoPlist(string _str_str)
     {
-        string str_info_porperty = _str_str;
-        Debuger.Log("str_info_porperty: " + str_info_porperty);
+        Debuger.Log("str_info_porperty: " + _str_str);
     }
     public void devicesCallBackUnityTotalDiskSpace(string _str_longlong)
     {

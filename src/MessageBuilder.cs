@@ -25,8 +25,7 @@ public class MessageBuilder
         LitJson.JsonData _jd = new LitJson.JsonData();
         _jd["MsgId"] = MessageID.ReqVerifyCode_c2s;
         _jd["Cel"] = celNum;
-        string str = _jd.ToJson();
-        return str;
+        return _jd.ToJson();
     }
 
     /// <summary>
@@ -37,8 +36,7 @@ public class MessageBuilder
         LitJson.JsonData _jd = new LitJson.JsonData();
         _jd["MsgId"] = MessageID.CheckVerifyCode_c2s;
         _jd["VerifyCode"] = verifyCode;
-        string str = _jd.ToJson();
-        return str;
+        return _jd.ToJson();
     }
 
     /// <summary>
@@ -50,8 +48,7 @@ public class MessageBuilder
         _jd["MsgId"] = MessageID.CheckIdentity_c2s;
         _jd["Name"] = name;
         _jd["Identity"] = identity;
-        string str = _jd.ToJson();
-        return str;
+        return _jd.ToJson();
     }
 
     /// <summary>
@@ -62,8 +59,7 @@ public class MessageBuilder
         LitJson.JsonData _jd = new LitJson.JsonData();
         _jd["MsgId"] = MessageID.CheckInviteCode_c2s;
         _jd["InviteCode"] = inviteCode;
-        string str = _jd.ToJson();
-        return str;
+        return _jd.ToJson();
     }
 
     /// <summary>
@@ -74,8 +70,7 @@ public class MessageBuilder
         LitJson.JsonData _jd = new LitJson.JsonData();
         _jd["MsgId"] = MessageID.SetNickName_c2s;
         _jd["NickName"] = nickname;
-        string str = _jd.ToJson();
-        return str;
+        return _jd.ToJson();
     }
 
     /// <summary>
@@ -89,8 +84,7 @@ public class MessageBuilder
         _jd["Cel"] = cellNum;
         _jd["Uid"] = uid;
         _jd["MsgId"] = MessageID.Login_c2s;
-        string str = _jd.ToJson();
-        return str;
+        return _jd.ToJson();
     }
 
     /// <summary>
@@ -103,8 +97,7 @@ public class MessageBuilder
         // Uid is read from the user cache when the packet is built, so build this only after the
         // cache holds the logged-in user.
         _jd["Uid"] = UserCache.UserData.getInstance().Uid;
-        string str = _jd.ToJson();
-        return str;
+        return _jd.ToJson();
     }
 
     /// <summary>
@@ -117,8 +110,7 @@ public class MessageBuilder
         // Asks for up to 20 entries. buildTestRankListPacket uses the same 20 to size both of its
         // lists.
         _jd["ListMax"] = 20;
-        string str = _jd.ToJson();
-        return str;
+        return _jd.ToJson();
     }
 
     /// <summary>
@@ -129,8 +121,7 @@ public class MessageBuilder
         LitJson.JsonData _jd = new LitJson.JsonData();
         _jd["MsgId"] = MessageID.GetNewCoin_c2s;
         _jd["DID"] = did;
-        string str = _jd.ToJson();
-        return str;
+        return _jd.ToJson();
     }
 
     /// <summary>
@@ -146,8 +137,7 @@ public class MessageBuilder
         // Count is sent as a decimal string while Type stays a JSON number. For example, type 2
         // and count 15 give "Type":2,"Count":"15".
         _jd["Count"] = count.ToString();
-        string str = _jd.ToJson();
-        return str;
+        return _jd.ToJson();
     }
 
     /// <summary>
@@ -159,8 +149,7 @@ public class MessageBuilder
         _jd["MsgId"] = MessageID.LogOut_c2s;
         // The cached phone number is the only field sent besides MsgId.
         _jd["Cel"] = UserCache.UserData.getInstance().CellNum;
-        string str = _jd.ToJson();
-        return str;
+        return _jd.ToJson();
     }
 
     /// <summary>
@@ -171,8 +160,7 @@ public class MessageBuilder
         LitJson.JsonData _jd = new LitJson.JsonData();
         // Only MsgId is sent; no phone number or Uid goes with this request.
         _jd["MsgId"] = MessageID.TradeRecord_c2s;
-        string str = _jd.ToJson();
-        return str;
+        return _jd.ToJson();
     }
 
     /// <summary>
@@ -183,8 +171,7 @@ public class MessageBuilder
         LitJson.JsonData _jd = new LitJson.JsonData();
         // The heartbeat carries nothing but its id.
         _jd["MsgId"] = MessageID.HeartBeat_c2s;
-        string str = _jd.ToJson();
-        return str;
+        return _jd.ToJson();
     }
 
     /// <summary>
@@ -197,8 +184,7 @@ public class MessageBuilder
         // Type goes out as a JSON number and content as a string, unchanged.
         _jd["Type"] = type;
         _jd["Content"] = content;
-        string str = _jd.ToJson();
-        return str;
+        return _jd.ToJson();
     }
 
     #region TEST:
@@ -216,8 +202,7 @@ public class MessageBuilder
         // VerifyCode is a JSON number here but a string in buildTestCheckVerifyCode. A reader
         // handling both must accept either type.
         jd["VerifyCode"] = 3030;
-        string str = jd.ToJson();
-        return str;
+        return jd.ToJson();
     }
 
     /// <summary>
@@ -229,8 +214,7 @@ public class MessageBuilder
         jd["MsgId"] = MessageID.CheckVerifyCode_c2s;
         jd["MsgCode"] = MessageCode.Success;
         jd["VerifyCode"] = "1123";
-        string str = jd.ToJson();
-        return str;
+        return jd.ToJson();
     }
 
     /// <summary>
@@ -242,8 +226,7 @@ public class MessageBuilder
         jd["MsgId"] = MessageID.CheckIdentity_c2s;
         jd["Name"] = "张三";
         jd["Identity"] = "110101199001010000";
-        string str = jd.ToJson();
-        return str;
+        return jd.ToJson();
     }
 
     /// <summary>
@@ -254,8 +237,7 @@ public class MessageBuilder
         LitJson.JsonData jd = new LitJson.JsonData();
         jd["MsgId"] = MessageID.SetNickName_c2s;
         jd["NickName"] = "昵称测试1";
-        string str = jd.ToJson();
-        return str;
+        return jd.ToJson();
     }
 
     /// <summary>
@@ -268,8 +250,7 @@ public class MessageBuilder
         jd["Uid"] = "123123123123";
         jd["MsgId"] = MessageID.Login_c2s;
         jd["MsgCode"] = MessageCode.Login_Done;
-        string str = jd.ToJson();
-        return str;
+        return jd.ToJson();
     }
 
     /// <summary>
@@ -308,8 +289,7 @@ public class MessageBuilder
             _jd["DID"] = (1 + i).ToString();
             jd["NewCoin"].Add(_jd);
         }
-        string str = jd.ToJson();
-        return str;
+        return jd.ToJson();
     }
 
     /// <summary>
@@ -349,8 +329,7 @@ public class MessageBuilder
             _jd["Coin3"] = (8765 - i).ToString();
             jd["FriendList"].Add(_jd);
         }
-        string str = jd.ToJson();
-        return str;
+        return jd.ToJson();
     }
 
     /// <summary>
@@ -363,8 +342,7 @@ public class MessageBuilder
         contendData["MsgId"] = MessageID.GetNewCoin_c2s;
         contendData["MsgCode"] = MessageCode.Success;
         contendData["DID"] = did;
-        string str = contendData.ToJson();
-        return str;
+        return contendData.ToJson();
     }
 
     /// <summary>
@@ -375,8 +353,7 @@ public class MessageBuilder
         LitJson.JsonData jd = new LitJson.JsonData();
         jd["MsgId"] = MessageID.LogOut_c2s;
         jd["MsgCode"] = MessageCode.Success;
-        string str = jd.ToJson();
-        return str;
+        return jd.ToJson();
     }
 
     /// <summary>
@@ -399,8 +376,7 @@ public class MessageBuilder
             _jd["Content"] = "+0.03585";
             jd["RecordList"].Add(_jd);
         }
-        string str = jd.ToJson();
-        return str;
+        return jd.ToJson();
     }
 
     #endregion

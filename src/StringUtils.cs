@@ -16,9 +16,7 @@ public class StringUtils
     public static string Bytes2HexString(byte bytes)
     {
         // The high nibble comes first, so 0x3C gives "3C".
-        string str_result = string.Empty;
-        str_result += strTable[bytes >> 4];
-        return str_result + strTable[bytes & 0xF];
+        return strTable[bytes >> 4] + strTable[bytes & 0xF];
     }
 
     /// <summary>
@@ -78,13 +76,11 @@ public class StringUtils
     /// </summary>
     public static string GetStringUtf8NoBom(byte[] bytes,int index)
     {
-        var str = Encoding.UTF8.GetString(bytes, index, bytes.Length - index);
-        return str;
+        return Encoding.UTF8.GetString(bytes, index, bytes.Length - index);
     }
     public static string GetStringUtf8NoBom(byte[] bytes, int index,int iLen)
     {
-        var str = Encoding.UTF8.GetString(bytes,index, iLen);
-        return str;
+        return Encoding.UTF8.GetString(bytes,index, iLen);
     }
 
     //字符串转Byte

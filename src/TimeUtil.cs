@@ -27,8 +27,7 @@ public class TimeUtil
 
     public static int nowSecond()
     {
-        var now = DateTime.Now;
-        return now.Second;
+        return DateTime.Now.Second;
     }
 
     public static string NormalizeTimpstamp(long timpStamp)

@@ -598,12 +598,9 @@ public class UIMain
 			return;
 		}
 
-		string did = string.Empty;
-
 		// Keys are copied to a list first because removing entries from a Dictionary while
 		// enumerating it throws InvalidOperationException.
-		foreach (string key in new List<string>(_dicCoin.Keys)) {
-            did = key;
+		foreach (string did in new List<string>(_dicCoin.Keys)) {
 			GameObject coinObj = null;
 			if (_dicCoin.TryGetValue (did, out coinObj)) {
 				coinObj.transform.DOKill();
@@ -659,7 +656,7 @@ public class UIMain
 		cellRect.localScale = Vector3.one;
 		// Cells are stacked 185 units apart, starting 400 below the top. Example: index 0 sits at
 		// y = -400 and index 2 at y = -770.
-		cellRect.anchoredPosition = (Vector2)new Vector3 (0, -400 - (index * 185), 0);
+		cellRect.anchoredPosition = new Vector2 (0, -400 - (index * 185));
 
 		Text txtTitle = cellRect.Find ("TxtTitle").GetComponent<Text> ();
 		txtTitle.text = typeStr;
@@ -743,11 +740,7 @@ public class UIMain
             for (int i = 0; i < num; ++i)
             {
                 NewCoin newCoin = newCoins[i];
-                string name = newCoin.Name;
-                string count = newCoin.Count;
-                int type = newCoin.type;
-                Vector2 pos = listPos[i];
-                createNewCoin(type, newCoin.DID, name, count, pos);
+                createNewCoin(newCoin.type, newCoin.DID, newCoin.Name, newCoin.Count, listPos[i]);
             }
         }
         else
@@ -872,7 +865,7 @@ public class UIMain
 			_tradeRecordContent.sizeDelta = new Vector2 (_tradeRecordViewPort.sizeDelta.x, _tradeRecordViewPort.sizeDelta.y);
 			_tradeRecordContent.anchoredPosition = new Vector2 (0, _tradeRecordContent.sizeDelta.y * 0.5f);
 			// adjust bottom icon
-			_imgTradeBottom.rectTransform.anchoredPosition = (Vector2)new Vector3 (0, -540, 0);
+			_imgTradeBottom.rectTransform.anchoredPosition = new Vector2 (0, -540);
 			// The bottom image is hidden only when there are no records. The filled branch shows
 			// it again.
 			_imgTradeBottom.enabled = false;
@@ -883,7 +876,7 @@ public class UIMain
 				posY = createUIRecordCell (i, recordCellData.Type, recordCellData.TimeStamp, recordCellData.Content);
 			}
 			// adjust bottom tip
-			_imgTradeBottom.rectTransform.anchoredPosition = (Vector2)new Vector3(0, posY - _imgTradeBottom.rectTransform.sizeDelta.y * 0.5f, 0); 
+			_imgTradeBottom.rectTransform.anchoredPosition = new Vector2(0, posY - _imgTradeBottom.rectTransform.sizeDelta.y * 0.5f); 
 			_imgTradeBottom.enabled = true;
 			// posY now marks the bottom of the bottom image, which is the lowest point of the
 			// list.

@@ -90,8 +90,7 @@ public class UIManager : MonoBehaviour
                     }
                     else
                     {
-                        GameObject panelPerfab = obj as GameObject;
-                        prefabsDict.Add(tempPanelData, panelPerfab as GameObject);
+                        prefabsDict.Add(tempPanelData, obj as GameObject);
                     }
                 }
             }
@@ -112,10 +111,9 @@ public class UIManager : MonoBehaviour
     /// <returns></returns>
     public GameObject OpenPanel(Define.PanelName panelName, params object[] args)
     {
-        GameObject gameObj = null;
         // The new panel is opened before the others are hidden, so it is already in showedPanels
         // and the key check leaves it out of the pushed list.
-        gameObj = OpenCurPanel(panelName, args);
+        GameObject gameObj = OpenCurPanel(panelName, args);
         ClosePrePanel(panelName);
         return gameObj;
     }

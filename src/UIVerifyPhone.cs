@@ -97,8 +97,7 @@ public class UIVerifyPhone {
     /// <param name="isVisible"></param>
     public void setButtonNextVisible(bool isVisible) {
         // Deactivates the GameObject, which hides the button entirely rather than greying it out.
-        GameObject go = transformNext.gameObject;
-        go.SetActive(isVisible);
+        transformNext.gameObject.SetActive(isVisible);
     }
 
     // 清理界面

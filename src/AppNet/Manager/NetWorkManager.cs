@@ -260,8 +260,7 @@ namespace AppNet.Manager
         /// </summary>
         public void sendHttpRequest(string url, System.Action<int, string> callback)
         {
-            string _send_url = url;
-            Debuger.Log("Http请求 " + _send_url);
+            Debuger.Log("Http请求 " + url);
             // Each request keeps its own callback, so replies that cross still reach their callers.
             HTTPRequest request = new HTTPRequest(new Uri(url), (req, resp) => httpResponse(req, resp, callback));
             // Each call goes to the server rather than being answered from BestHTTP's cache.
