@@ -83,62 +83,62 @@ public class DatasManager
 		// The file must be an array whose first element is the array of rows. Only data[0] is
 		// read.
 		JsonData data = JsonMapper.ToObject(asset.text);
-		JsonData data2 = data[0];
+		JsonData rows = data[0];
 		list_Weapon = new List<DataDefine.Weapon>();
-		for (int i = 0; i < data2.Count; i++)
+		for (int i = 0; i < rows.Count; i++)
 		{
 			DataDefine.Weapon cellWeapon = new DataDefine.Weapon();
 			
 			// Each explicit JsonData cast throws if the field is missing or has another JSON type.
 			// Float fields go through ToString and float.Parse, so they accept both whole numbers
 			// and decimals, using the device culture's decimal separator.
-			cellWeapon.id = (int)data2[i]["id"];
-			cellWeapon.name = (string)data2[i]["name"];
-			cellWeapon.level = (int)data2[i]["level"];
-			cellWeapon.material = (string)data2[i]["material"];
-			cellWeapon.weapon_type1 = (int)data2[i]["weapon_type1"];
-			cellWeapon.weapon_type2 = (int)data2[i]["weapon_type2"];
-			cellWeapon.weapon_type3 = (int)data2[i]["weapon_type3"];
-			cellWeapon.quality = (int)data2[i]["quality"];
+			cellWeapon.id = (int)rows[i]["id"];
+			cellWeapon.name = (string)rows[i]["name"];
+			cellWeapon.level = (int)rows[i]["level"];
+			cellWeapon.material = (string)rows[i]["material"];
+			cellWeapon.weapon_type1 = (int)rows[i]["weapon_type1"];
+			cellWeapon.weapon_type2 = (int)rows[i]["weapon_type2"];
+			cellWeapon.weapon_type3 = (int)rows[i]["weapon_type3"];
+			cellWeapon.quality = (int)rows[i]["quality"];
 			// Cast as int, so this value must be a whole number in the JSON.
-			cellWeapon.power_hp = (int)data2[i]["power_hp"];
-			cellWeapon.power_back = float.Parse(data2[i]["power_back"].ToString());
-			cellWeapon.recoil = float.Parse(data2[i]["recoil"].ToString());
-			cellWeapon.weight = float.Parse(data2[i]["weight"].ToString());
-			cellWeapon.penetrate = (int)data2[i]["penetrate"];
-			cellWeapon.fireRate = float.Parse(data2[i]["fireRate"].ToString());
-			cellWeapon.reload_time = float.Parse(data2[i]["reload_time"].ToString());
-			cellWeapon.bullet_type  = (int)data2[i]["bullet_type"];
-			cellWeapon.bullet_max = (int)data2[i]["bullet_max"];
-			cellWeapon.bullet_range = float.Parse(data2[i]["bullet_range"].ToString());
-			cellWeapon.bullet_speed = float.Parse(data2[i]["bullet_speed"].ToString());
-			cellWeapon.accurate = (int)data2[i]["accurate"];
-			cellWeapon.aim_time = float.Parse(data2[i]["aim_time"].ToString());
-			cellWeapon.throw_guns = (int)data2[i]["throw_guns"];
-			cellWeapon.storage = (int)data2[i]["storage"];
-			cellWeapon.hold_fire_time = (int)data2[i]["hold_fire_time"];
-			cellWeapon.durationTime = float.Parse(data2[i]["durationTime"].ToString());
-			cellWeapon.des = (string)data2[i]["des"];
-			cellWeapon.res_icon_shop = (string)data2[i]["res_icon_shop"];
-			cellWeapon.res_icon_use = (string)data2[i]["res_icon_use"];
-			cellWeapon.res_ani_drop = (string)data2[i]["res_ani_drop"];
-			cellWeapon.res_ani_use = (string)data2[i]["res_ani_use"];
-			cellWeapon.bullet_id = (int)data2[i]["bullet_id"];
-			cellWeapon.res_ani_shellcase = (string)data2[i]["res_ani_shellcase"];
-			cellWeapon.res_ani_fire = (string)data2[i]["res_ani_fire"];
-			cellWeapon.res_ani_light = (string)data2[i]["res_ani_light"];
-			cellWeapon.res_ani_enchanting = (string)data2[i]["res_ani_enchanting"];
-			cellWeapon.res_ani_enchanting_hd = (string)data2[i]["res_ani_enchanting_hd"];
-			cellWeapon.defaultBullet = (int)data2[i]["defaultBullet"];
-			cellWeapon.sfx_fire = (int)data2[i]["sfx_fire"];
-			cellWeapon.sfx_clip = (int)data2[i]["sfx_clip"];
-			cellWeapon.sfx_clipout = (int)data2[i]["sfx_clipout"];
-			cellWeapon.sfx_reload = (int)data2[i]["sfx_reload"];
-			cellWeapon.hero_exp_plus = (int)data2[i]["hero_exp_plus"];
-			cellWeapon.hero_gold_plus = (int)data2[i]["hero_gold_plus"];
-			cellWeapon.room_exp_plus = (int)data2[i]["room_exp_plus"];
-			cellWeapon.room_gold_plus = (int)data2[i]["room_gold_plus"];
-			cellWeapon.hero_bomb_hurt = (int)data2[i]["hero_bomb_hurt"];
+			cellWeapon.power_hp = (int)rows[i]["power_hp"];
+			cellWeapon.power_back = float.Parse(rows[i]["power_back"].ToString());
+			cellWeapon.recoil = float.Parse(rows[i]["recoil"].ToString());
+			cellWeapon.weight = float.Parse(rows[i]["weight"].ToString());
+			cellWeapon.penetrate = (int)rows[i]["penetrate"];
+			cellWeapon.fireRate = float.Parse(rows[i]["fireRate"].ToString());
+			cellWeapon.reload_time = float.Parse(rows[i]["reload_time"].ToString());
+			cellWeapon.bullet_type  = (int)rows[i]["bullet_type"];
+			cellWeapon.bullet_max = (int)rows[i]["bullet_max"];
+			cellWeapon.bullet_range = float.Parse(rows[i]["bullet_range"].ToString());
+			cellWeapon.bullet_speed = float.Parse(rows[i]["bullet_speed"].ToString());
+			cellWeapon.accurate = (int)rows[i]["accurate"];
+			cellWeapon.aim_time = float.Parse(rows[i]["aim_time"].ToString());
+			cellWeapon.throw_guns = (int)rows[i]["throw_guns"];
+			cellWeapon.storage = (int)rows[i]["storage"];
+			cellWeapon.hold_fire_time = (int)rows[i]["hold_fire_time"];
+			cellWeapon.durationTime = float.Parse(rows[i]["durationTime"].ToString());
+			cellWeapon.des = (string)rows[i]["des"];
+			cellWeapon.res_icon_shop = (string)rows[i]["res_icon_shop"];
+			cellWeapon.res_icon_use = (string)rows[i]["res_icon_use"];
+			cellWeapon.res_ani_drop = (string)rows[i]["res_ani_drop"];
+			cellWeapon.res_ani_use = (string)rows[i]["res_ani_use"];
+			cellWeapon.bullet_id = (int)rows[i]["bullet_id"];
+			cellWeapon.res_ani_shellcase = (string)rows[i]["res_ani_shellcase"];
+			cellWeapon.res_ani_fire = (string)rows[i]["res_ani_fire"];
+			cellWeapon.res_ani_light = (string)rows[i]["res_ani_light"];
+			cellWeapon.res_ani_enchanting = (string)rows[i]["res_ani_enchanting"];
+			cellWeapon.res_ani_enchanting_hd = (string)rows[i]["res_ani_enchanting_hd"];
+			cellWeapon.defaultBullet = (int)rows[i]["defaultBullet"];
+			cellWeapon.sfx_fire = (int)rows[i]["sfx_fire"];
+			cellWeapon.sfx_clip = (int)rows[i]["sfx_clip"];
+			cellWeapon.sfx_clipout = (int)rows[i]["sfx_clipout"];
+			cellWeapon.sfx_reload = (int)rows[i]["sfx_reload"];
+			cellWeapon.hero_exp_plus = (int)rows[i]["hero_exp_plus"];
+			cellWeapon.hero_gold_plus = (int)rows[i]["hero_gold_plus"];
+			cellWeapon.room_exp_plus = (int)rows[i]["room_exp_plus"];
+			cellWeapon.room_gold_plus = (int)rows[i]["room_gold_plus"];
+			cellWeapon.hero_bomb_hurt = (int)rows[i]["hero_bomb_hurt"];
 			
 			// The append succeeds here because list_Weapon was just created above.
 			AddWeaponData(cellWeapon);
@@ -202,14 +202,14 @@ public class DatasManager
 		}
 		
 		JsonData data = JsonMapper.ToObject(asset.text);
-		JsonData data2 = data[0];
+		JsonData rows = data[0];
 		list_Media = new List<DataDefine.Media>();
-		for (int i = 0; i < data2.Count; i++)
+		for (int i = 0; i < rows.Count; i++)
 		{
 			DataDefine.Media cellMedia = new DataDefine.Media();
 			
-			cellMedia.id = (int)data2[i]["id"];
-			cellMedia.res_fullpath = (string)data2[i]["res_fullpath"];
+			cellMedia.id = (int)rows[i]["id"];
+			cellMedia.res_fullpath = (string)rows[i]["res_fullpath"];
 			
 			AddMediaData(cellMedia);
 		}
@@ -264,16 +264,16 @@ public class DatasManager
 		}
 		
 		JsonData data = JsonMapper.ToObject(asset.text);
-		JsonData data2 = data[0];
+		JsonData rows = data[0];
 		list_SceneRes = new List<DataDefine.SceneRes>();
-		for (int i = 0; i < data2.Count; i++)
+		for (int i = 0; i < rows.Count; i++)
 		{
 			DataDefine.SceneRes cellSceneRes = new DataDefine.SceneRes();
 			
-			cellSceneRes.id = (int)data2[i]["id"];
-			cellSceneRes.sceneName = (string)data2[i]["sceneName"];
-			cellSceneRes.atlas = (string)data2[i]["atlas"];
-			cellSceneRes.UIPrefabs = (string)data2[i]["UIPrefabs"];
+			cellSceneRes.id = (int)rows[i]["id"];
+			cellSceneRes.sceneName = (string)rows[i]["sceneName"];
+			cellSceneRes.atlas = (string)rows[i]["atlas"];
+			cellSceneRes.UIPrefabs = (string)rows[i]["UIPrefabs"];
 
 			AddSceneResData(cellSceneRes);
 		}

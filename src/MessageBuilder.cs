@@ -338,11 +338,11 @@ public class MessageBuilder
     public static String buildTestGetNewCoin(string did)
     {
         // Echoes the DID passed in, so the reply names the coin that was requested.
-        LitJson.JsonData contendData = new LitJson.JsonData();
-        contendData["MsgId"] = MessageID.GetNewCoin_c2s;
-        contendData["MsgCode"] = MessageCode.Success;
-        contendData["DID"] = did;
-        return contendData.ToJson();
+        LitJson.JsonData jd = new LitJson.JsonData();
+        jd["MsgId"] = MessageID.GetNewCoin_c2s;
+        jd["MsgCode"] = MessageCode.Success;
+        jd["DID"] = did;
+        return jd.ToJson();
     }
 
     /// <summary>

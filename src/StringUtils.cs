@@ -118,12 +118,12 @@ public class StringUtils
         // Encoding.ASCII turns non-ASCII characters into '?', so such strings hash alike. The
         // result is 32 lowercase hex characters.
         MD5 md5 = new MD5CryptoServiceProvider();
-        byte[] t = Encoding.ASCII.GetBytes(str);
-        byte[] val = md5.ComputeHash(t);
+        byte[] bytes = Encoding.ASCII.GetBytes(str);
+        byte[] hash = md5.ComputeHash(bytes);
         string md5Str = string.Empty;
-        for (int i = 0; i < val.Length; i++)
+        for (int i = 0; i < hash.Length; i++)
         {
-            md5Str += val[i].ToString("x2");
+            md5Str += hash[i].ToString("x2");
         }
         return md5Str.ToLower();
     }

@@ -333,13 +333,13 @@ public class UIMain
 		// Each ranking has exactly ten cells, named ImgCell0 to ImgCell9 in the prefab.
 		for (int i = 0; i < 10; ++i)
 		{
-			GameObject imgOjb = _rankWorldPanelObj.transform.Find ("ImgCell" + i).gameObject;
-			_listWorldRankImgObj.Add (imgOjb);
+			GameObject imgObj = _rankWorldPanelObj.transform.Find ("ImgCell" + i).gameObject;
+			_listWorldRankImgObj.Add (imgObj);
 		}
 		for (int i = 0; i < 10; ++i)
 		{
-			GameObject imgOjb = _rankFriendPanelObj.transform.Find ("ImgCell" + i).gameObject;
-			_listFriendRankImgObj.Add (imgOjb);
+			GameObject imgObj = _rankFriendPanelObj.transform.Find ("ImgCell" + i).gameObject;
+			_listFriendRankImgObj.Add (imgObj);
 		}
 	}
 	private void initOpitionPanel() {
@@ -916,10 +916,10 @@ public class UIMain
 			seqNotice.Kill(true);
 			seqNotice = null;
 		}
-		Tweener t1 = _txtNotice.rectTransform.DOAnchorPosX(_txtNotice.rectTransform.sizeDelta.x * -1, duration).SetEase(Ease.Linear);
+		Tweener scroll = _txtNotice.rectTransform.DOAnchorPosX(_txtNotice.rectTransform.sizeDelta.x * -1, duration).SetEase(Ease.Linear);
 		// Each pass is followed by a 2 second pause, and the loop repeats without end.
 		seqNotice = DOTween.Sequence()
-			.Append(t1)
+			.Append(scroll)
 				.AppendInterval(2)
 				.SetLoops(-1);
 	}
